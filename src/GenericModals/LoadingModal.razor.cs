@@ -1,0 +1,19 @@
+using Microsoft.AspNetCore.Components;
+
+namespace com.evrivo.lib.modals.GenericModals
+{
+    public partial class LoadingModal
+    {
+        [Parameter] public bool IsShown { get; set; }
+        public bool BoundIsShown
+        {
+            get { return IsShown; }
+            set { IsShownChanged.InvokeAsync(value); }
+        }
+        [Parameter] public EventCallback<bool> IsShownChanged { get; set; }
+
+        [Parameter] public string Detail { get; set; }
+        [Parameter] public string Class { get; set; } = "smallModal";
+        [Parameter] public string Title { get; set; } = "Chargement";
+    }
+}
