@@ -25,6 +25,7 @@ namespace com.evrivo.lib.modals.GenericModals
 				if (_modalContainer != value)
 				{
 					_modalContainer = value;
+					if (_isShown == true) _modalContainer.Modals.Add(this);
 					BoundIsShown = _isShown ?? false;
 				}
 			}

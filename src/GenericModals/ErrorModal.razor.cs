@@ -14,7 +14,7 @@ namespace com.evrivo.lib.modals.GenericModals
 
 
 		[Parameter]
-		public string ValidationBtnText { get => _infoModal.ValidationBtnText; set => _infoModal.ValidationBtnText = value; }
+		public string ValidationBtnText { get; set; }
 		[Parameter]
 		public Action OnClickOk { get; set; }
 
@@ -40,16 +40,16 @@ namespace com.evrivo.lib.modals.GenericModals
 		public bool CloseOnClickOutside { get; set; }
 
 		[Parameter]
-		public string Class { get => _infoModal.Class; set => _infoModal.Class = value; }
+		public string Class { get; set; } = "mediumModal";
 
 		[Parameter]
-		public string HeaderClass { get => _infoModal.HeaderClass; set => _infoModal.HeaderClass = value; }
+		public string HeaderClass { get; set; } = "headerPopUp";
 
 		[Parameter]
-		public string BodyClass { get => _infoModal.BodyClass; set => _infoModal.BodyClass = value; }
+		public string BodyClass { get; set; } = "bodyPopUp";
 
 		[Parameter]
-		public string FooterClass { get => _infoModal.FooterClass; set => _infoModal.FooterClass = value; }
+		public string FooterClass { get; set; } = "footerPopUp";
 
 		private InfoModal _infoModal { get; set; }
 
@@ -62,7 +62,12 @@ namespace com.evrivo.lib.modals.GenericModals
 			builder.AddAttribute(4, "Message", Message);
 			builder.AddAttribute(5, "IsShown", BoundIsShown);
 			builder.AddAttribute(6, "IsShownChanged", EventCallback.Factory.Create<bool>(this, value => BoundIsShown = value));
-			builder.AddComponentReferenceCapture(7, reference => _infoModal = (InfoModal)reference);
+			builder.AddAttribute(7, "ValidationBtnText", ValidationBtnText);
+			builder.AddAttribute(8, "Class", Class);
+			builder.AddAttribute(9, "HeaderClass", HeaderClass);
+			builder.AddAttribute(10, "BodyClass", BodyClass);
+			builder.AddAttribute(11, "FooterClass", FooterClass);
+			builder.AddComponentReferenceCapture(12, reference => _infoModal = (InfoModal)reference);
 			builder.CloseComponent();
 		}
 
@@ -80,7 +85,7 @@ namespace com.evrivo.lib.modals.GenericModals
 		{
 			OnClickOk = () =>
 			{
-				BoundIsShown = false;
+				_infoModal.BoundIsShown = false;
 			};
 
 			Message = e.Message;

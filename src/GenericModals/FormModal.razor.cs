@@ -101,6 +101,15 @@ namespace com.evrivo.lib.modals.GenericModals
 				header.OpenElement(9, "h3");
 				header.AddContent(10, Title);
 				header.CloseElement();
+				if (DisplayOpt == DisplayOption.CloseInHeader)
+				{
+					header.OpenElement(25, "button");
+					header.AddAttribute(26, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, _onclickAnnuler));
+					header.AddAttribute(27, "class", "btn btn-cancel-color");
+					header.AddAttribute(28, "style", "color: var(--font-th-color)");
+					header.AddContent(29, FermerBtnText);
+					header.CloseElement();
+				}
 			}));
 			builder.AddAttribute(11, "Body", (RenderFragment)(body =>
 			{

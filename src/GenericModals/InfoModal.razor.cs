@@ -38,13 +38,13 @@ namespace com.evrivo.lib.modals.GenericModals
 
         // Layout Delegation
         [Parameter]
-        public string Class { get { return _layoutPopUp.Class; } set { _layoutPopUp.Class = value; } }
+        public string Class { get; set; } = "mediumModal";
         [Parameter]
-        public string HeaderClass { get { return _layoutPopUp.HeaderClass; } set { _layoutPopUp.HeaderClass = value; } }
+        public string HeaderClass { get; set; } = "headerPopUp";
         [Parameter]
-        public string BodyClass { get { return _layoutPopUp.BodyClass; } set { _layoutPopUp.BodyClass = value; } }
+        public string BodyClass { get; set; } = "bodyPopUp";
         [Parameter]
-        public string FooterClass { get { return _layoutPopUp.FooterClass; } set { _layoutPopUp.FooterClass = value; } }
+        public string FooterClass { get; set; } = "footerPopUp";
 
         LayoutModal _layoutPopUp { get; set; }
 

@@ -10,6 +10,9 @@ namespace com.evrivo.lib.modals
 
 		public int Position { get; set; }
 
+		[Parameter]
+		public RenderFragment ChildContent { get; set; }
+
 		protected override void BuildRenderTree(RenderTreeBuilder builder)
 		{
 			builder.OpenComponent<CascadingValue<ModalContainer>>(0);
@@ -17,6 +20,7 @@ namespace com.evrivo.lib.modals
 			builder.AddAttribute(2, "Name", nameof(ModalContainer));
 			builder.AddAttribute(3, "ChildContent", (RenderFragment)(content =>
 			{
+				content.AddContent(3, ChildContent);
 				content.OpenElement(4, "div");
 				content.AddAttribute(5, "class", "modalsGeneralContainer");
 				foreach (BaseModal modal in Modals)
@@ -56,7 +60,7 @@ namespace com.evrivo.lib.modals
 
 		public void Clear()
 		{
-			foreach (GenericModals.BaseModal modal in Modals)
+			foreach (GenericModals.BaseModal modal in Modals.ToList())
 			{
 				modal.BoundIsShown = false;
 			}
