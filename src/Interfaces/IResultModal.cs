@@ -32,7 +32,7 @@ namespace com.evrivo.lib.modals.Interfaces
         /// A builtin type (bool, int or string) returned by the modal.
         /// </returns>
         /// <exception cref="TimeoutException"></exception>
-        public Task<T> AwaitResult(bool forceShow = true, long Timeout = 36000000000);
+        public Task<T> AwaitResult(bool forceShow = true, long Timeout = TimeSpan.TicksPerHour);
         public Task ResetResult();
     }
 }
