@@ -75,7 +75,7 @@ namespace com.evrivo.lib.modals.GenericModals
 
 		public override async Task SetParametersAsync(ParameterView parameters)
 		{
-			bool isShownUpdated = parameters.TryGetValue(nameof(IsShown), out bool newShown) && !EqualityComparer<bool>.Default.Equals(newShown, IsShown);
+			bool isShownUpdated = parameters.TryGetValue(nameof(IsShown), out bool newShown) && newShown != IsShown;
 			await base.SetParametersAsync(parameters);
 
 			// if IsShown requested a refresh, update

@@ -111,7 +111,7 @@ namespace com.evrivo.lib.modals.GenericModals
 		}
 		public override async Task SetParametersAsync(ParameterView parameters)
 		{
-			bool isShownUpdated = parameters.TryGetValue(nameof(IsShown), out bool newShown) && !EqualityComparer<bool>.Default.Equals(newShown, IsShown);
+			bool isShownUpdated = parameters.TryGetValue(nameof(IsShown), out bool newShown) && newShown != IsShown;
 			await base.SetParametersAsync(parameters);
 
 			// if IsShown requested a refresh, update
@@ -145,7 +145,7 @@ namespace com.evrivo.lib.modals.GenericModals
 				BoundIsShown = true;
 				await Update();
 			}
-			if (_resultCancelation.IsCancellationRequested != false)
+			if (_resultCancelation.IsCancellationRequested)
 			{
 				// Il faut remettre un nouveau token pour attendre un nouveau résultat (si le ResultAvailable à changer en retour de l'attente de résultat précédente)
 				_resultCancelation.Dispose();

@@ -70,8 +70,8 @@ namespace com.evrivo.lib.modals.GenericModals
 
         public override async Task SetParametersAsync(ParameterView parameters)
         {
-            bool isShownUpdated = parameters.TryGetValue<bool>(nameof(IsShown), out var e)
-                && !EqualityComparer<bool>.Default.Equals(e, IsShown);
+            bool isShownUpdated = parameters.TryGetValue<bool>(nameof(IsShown), out var newShown)
+                && newShown != IsShown;
 
             await base.SetParametersAsync(parameters);
 
