@@ -30,7 +30,7 @@ namespace com.evrivo.lib.modals
 
 					content.OpenElement(6, "div");
 					content.AddAttribute(7, "class", "modalContainer " + (Modals.Last() == modal ? "firstModalContainer" : ""));
-					content.AddAttribute(8, "style", "z-index: " + modal.ZIndex.ToString());
+					content.AddAttribute(8, "style", "z-index: " + modal.ZIndex);
 					content.AddAttribute(9, "onclick", (Action)(() => OutsideClick(modal)));
 					content.OpenElement(10, "div");
 					content.AddAttribute(11, "class", "modalEvrivo " + modal.Class);
@@ -60,7 +60,7 @@ namespace com.evrivo.lib.modals
 
 		public void Clear()
 		{
-			foreach (GenericModals.BaseModal modal in Modals.ToList())
+			foreach (BaseModal modal in Modals.ToList())
 			{
 				modal.BoundIsShown = false;
 			}
