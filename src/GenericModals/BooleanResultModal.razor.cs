@@ -128,7 +128,7 @@ namespace com.evrivo.lib.modals.GenericModals
 
 		/// <summary>
 		/// On utilise les bool ResultAvailable et Result pour mettre et au même endroit.
-		/// WaitForResult utilise la propriété Result, il faut alors que cette propriété soit égale au résultat du popup
+		/// AwaitResult utilise la propriété Result, il faut alors que cette propriété soit égale au résultat du popup
 		/// </summary>
 		public bool ResultAvailable { get; internal set; }
 		public bool Result { get; internal set; }

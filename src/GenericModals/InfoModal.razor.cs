@@ -89,7 +89,7 @@ namespace com.evrivo.lib.modals.GenericModals
         }
 
 
-        #region IReusltModal Interface
+        #region IResultModal Interface
         CancellationTokenSource _resultCancelation = new CancellationTokenSource();
 
         public bool ResultAvailable { get; internal set; }
